@@ -39,6 +39,9 @@ public static class Program {
 			if (!Engine.Send(target, words[2], words.Skip(3).Select(Parse).ToArray())) {
 				throw new Exception("no method " + words[2] + " with " + (words.Length - 3) + " values on " + words[1]);
 			}
+			if (Engine.result != null && !(Engine.result is System.Collections.IEnumerator)) {
+				Engine.Log(Show(Engine.result));
+			}
 		}
 		else if ((words[0] == "set" || words[0] == "get") && words.Length >= 3) {
 			object target;

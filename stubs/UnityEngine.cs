@@ -17,6 +17,7 @@ namespace UnityEngine {
 		public static Action<string> buildLevel;
 		public static bool quit;
 		public static int frameCount;
+		public static object result; //what the last message's method returned
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<Component> pendingAwake; //set while a level is built: Awake waits for the whole scene
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
@@ -130,6 +131,7 @@ namespace UnityEngine {
 		//a message to every behaviour of an object, as the engine, a plug-in or a menu button sends it
 		public static bool Send(GameObject target, string method, object[] args) {
 			var found = false;
+			result = null;
 			foreach (var c in target.components.ToList()) {
 				found |= Call(c, method, args);
 			}
@@ -145,7 +147,7 @@ namespace UnityEngine {
 			try {
 				var parameters = m.GetParameters();
 				var values = args.Select((a, i) => Convert(a, parameters[i].ParameterType)).ToArray();
-				var result = m.Invoke(c, values);
+				result = m.Invoke(c, values);
 				if (result is IEnumerator) {
 					((MonoBehaviour)c).StartCoroutine((IEnumerator)result);
 				}
