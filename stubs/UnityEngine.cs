@@ -106,7 +106,8 @@ namespace UnityEngine {
 			return objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
 		}
 
-		static void Load() {
+		//loads the level asked for (the start loads its first scene before the first frame)
+		public static void Load() {
 			var level = pendingLevel;
 			pendingLevel = null;
 			foreach (var o in objects.ToList()) {
