@@ -9,7 +9,7 @@ using UnityEngine;
 
 namespace Prime31 {
 
-	public enum GPGToastPlacement { Top, Center, Bottom }
+	public enum GPGToastPlacement { Bottom }
 
 	public class GPGAchievementMetadata {
 		public string achievementId;

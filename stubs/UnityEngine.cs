@@ -376,7 +376,7 @@ namespace UnityEngine {
 		public Vector3 velocity;
 	}
 
-	public enum WrapMode { Default, Once, Loop }
+	public enum WrapMode { Default, Once }
 
 	public class AnimationState {
 		public int layer;
@@ -488,7 +488,7 @@ namespace UnityEngine {
 		public static float volume = 1;
 	}
 
-	public enum RenderingPath { UsePlayerSettings, VertexLit, Forward, DeferredLighting }
+	public enum RenderingPath { UsePlayerSettings, VertexLit, Forward }
 
 	public class Camera : Behaviour {
 		public RenderingPath renderingPath;
@@ -640,7 +640,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public enum KeyCode { Escape, Pause }
+	public enum KeyCode { Pause }
 
 	//a key named with the start's `key` command is down in the next frame
 	public static class Input {
