@@ -239,9 +239,9 @@ public class GameControl : MonoBehaviour {
 			}
 			else if (myWidth == 480) {
 				//default to last resolution on list if the window size was not preset
-				var retinaResolution = resolutions.Length - 1;
-				myWidth = resolutions[retinaResolution].width;
-				myHeight = resolutions[retinaResolution].height;
+				var lastResolution = resolutions.Length - 1;
+				myWidth = resolutions[lastResolution].width;
+				myHeight = resolutions[lastResolution].height;
 			}
 			Screen.SetResolution(myWidth, myHeight, true);
 		}
@@ -407,17 +407,17 @@ public class GameControl : MonoBehaviour {
 				this.expack1 = 1;
 			}
 			else {
-				var durablexBoards = new List<int> ();
+				var nonProBoards = new List<int> ();
 				for (var i = 0; i < this.boards.Length - 1; i++) {
-					durablexBoards.Add (this.boards[i]);
+					nonProBoards.Add (this.boards[i]);
 				}
-				this.boards = durablexBoards.ToArray ();
+				this.boards = nonProBoards.ToArray ();
 				
-				var durablexOutfits = new List<int> ();
+				var nonProOutfits = new List<int> ();
 				for (var i = 0; i < this.outfits.Length - 1; i++) {
-					durablexOutfits.Add (this.outfits[i]);
+					nonProOutfits.Add (this.outfits[i]);
 				}
-				this.outfits = durablexOutfits.ToArray ();
+				this.outfits = nonProOutfits.ToArray ();
 			}
 			if (this.expack1 == 1) {
 				//unlock all expansion pack items that are not active
@@ -630,11 +630,11 @@ public class GameControl : MonoBehaviour {
 					endMessage += "You need to score: " + targetScore + "\n(you scored " + missionScore + ")\n";
 				}
 			}
-			var script = FindObjectOfType(typeof(MissionControl)) as MissionControl;
+			var missionControl = FindObjectOfType(typeof(MissionControl)) as MissionControl;
 			if (targetPickups > 0) {
 				if (missionPickups < targetPickups) {
 					menu = "lose";
-					endMessage += "You need " + targetPickups + " " + script.pickupName + "\n(you had " + missionPickups + ")\n";
+					endMessage += "You need " + targetPickups + " " + missionControl.pickupName + "\n(you had " + missionPickups + ")\n";
 				}
 			}
 			//offer retry
@@ -652,29 +652,29 @@ public class GameControl : MonoBehaviour {
 				endMessage = "";
 				endMedalTip = "";
 				endMedal = 0;
-				if (missionScore >= script.goldScore) {
+				if (missionScore >= missionControl.goldScore) {
 					endMedal = 1;
 				}
-				else if (missionScore >= script.silverScore) {
+				else if (missionScore >= missionControl.silverScore) {
 					endMedal = 2;
-					endMedalTip = "Next Star at " + script.goldScore;
+					endMedalTip = "Next Star at " + missionControl.goldScore;
 				}
-				else if (missionScore >= script.bronzeScore) {
+				else if (missionScore >= missionControl.bronzeScore) {
 					endMedal = 3;
-					endMedalTip = "Next Star at " + script.silverScore;
+					endMedalTip = "Next Star at " + missionControl.silverScore;
 				}
 				endHighest = false;
 				if (scores[activeMission] < missionScore) {
 					scores[activeMission] = missionScore;
 					endHighest = true;
 				}
-				if (scores[activeMission] >= script.goldScore) {
+				if (scores[activeMission] >= missionControl.goldScore) {
 					medals[activeMission] = 1;
 				}
-				else if (scores[activeMission] >= script.silverScore) {
+				else if (scores[activeMission] >= missionControl.silverScore) {
 					medals[activeMission] = 2;
 				}
-				else if (scores[activeMission] >= script.bronzeScore) {
+				else if (scores[activeMission] >= missionControl.bronzeScore) {
 					medals[activeMission] = 3;
 				}
 				
@@ -1366,9 +1366,9 @@ public class GameControl : MonoBehaviour {
 		menu = "none";
 	}
 
-	public virtual void PromoDone(int prizeID) {
-		print("Promo finished, and " + prizeID + " tokens awarded");
-		this.tokens += prizeID;
+	public virtual void PromoDone(int prizeTokens) {
+		print("Promo finished, and " + prizeTokens + " tokens awarded");
+		this.tokens += prizeTokens;
 		SavePrefs();
 		menu = "title";
 		menuControl.mogaReady = false;
@@ -1433,9 +1433,9 @@ public class GameControl : MonoBehaviour {
     	//save prefs from loading mission screen
 		SavePrefs();
     	
-        string l = Application.loadedLevelName;
+        string currentLevel = Application.loadedLevelName;
         this.showWhenLoaded = false;
-        if (whichScene != l && whichScene != "title") {
+        if (whichScene != currentLevel && whichScene != "title") {
         	//this is a new level, let's show an ad on load
         	this.showWhenLoaded = true;
         }
@@ -1480,8 +1480,8 @@ public class GameControl : MonoBehaviour {
 	}
 	
 	public virtual void previewOutfit(int whichID) {
-		var newTexture = GameObject.Find("SnowBoarder");
-		newTexture.GetComponent<Renderer>().material.mainTexture = Resources.Load("outfit" + whichID, typeof(Texture2D)) as Texture2D;
+		var snowBoarder = GameObject.Find("SnowBoarder");
+		snowBoarder.GetComponent<Renderer>().material.mainTexture = Resources.Load("outfit" + whichID, typeof(Texture2D)) as Texture2D;
 		activeIntro = whichID;
 		if (Application.loadedLevelName == "title") {
 			showIntro();
@@ -1559,8 +1559,8 @@ public class GameControl : MonoBehaviour {
 	}
 
 	public virtual void previewBoard (int whichID) {
-		var newBoardColor = GameObject.Find("Board");
-		newBoardColor.GetComponent<Renderer>().material.mainTexture = Resources.Load("board" + whichID, typeof(Texture2D)) as Texture2D;
+		var board = GameObject.Find("Board");
+		board.GetComponent<Renderer>().material.mainTexture = Resources.Load("board" + whichID, typeof(Texture2D)) as Texture2D;
 	}
 	
 	public virtual void buyBoard (int whichID) {
