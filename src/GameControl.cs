@@ -272,9 +272,9 @@ public class GameControl : MonoBehaviour {
 		InitSocial ();
 
 		//Hidden Options
-		soundfxOff = PlayerPrefs.GetString("soundfxOff", "0") != "0" ? true : false;
-		musicOff = PlayerPrefs.GetString("musicOff", "0") != "0" ? true : false;
-		accelOff = PlayerPrefs.GetString("accelOff", "0") != "0" ? true : false;
+		soundfxOff = PlayerPrefs.GetString("soundfxOff", "0") != "0";
+		musicOff = PlayerPrefs.GetString("musicOff", "0") != "0";
+		accelOff = PlayerPrefs.GetString("accelOff", "0") != "0";
 
 		//Graphics Options
 		var defaultGraphics = 2;
@@ -867,8 +867,7 @@ public class GameControl : MonoBehaviour {
 	
 	public virtual void GetAchievements() {
 		_achievements = Prime31.PlayGameServices.getAllAchievementMetadata();
-		var achievementCount = _achievements.Count;
-		if (achievementCount == 0) {
+		if (_achievements.Count == 0) {
 			return;
 		}
 		CancelInvoke("GetAchievements");
@@ -880,11 +879,11 @@ public class GameControl : MonoBehaviour {
 			var achievementCount = _achievements.Count;
 			if (achievementCount > 0) {
 				for (var i = 0; i < achievementCount; i++) {
-					var id = _achievements[i].achievementId.ToString();
+					var id = _achievements[i].achievementId;
 					if (whichName == id) {
-						print ("GOOGLE: check " + id + " " + _achievements[i].state.ToString());
-						if (_achievements[i].state.ToString() == "1") {
-							achievementFound = _achievements[i].achievementId.ToString();
+						print ("GOOGLE: check " + id + " " + _achievements[i].state);
+						if (_achievements[i].state == 1) {
+							achievementFound = _achievements[i].achievementId;
 							Prime31.PlayGameServices.unlockAchievement(achievementFound, true);
 						}
 					}
@@ -917,25 +916,25 @@ public class GameControl : MonoBehaviour {
 		if (loginState == "in") {
 			if (slevel == "freeroam") {
 				lastLeaderboard = "free_original";
-				Prime31.PlayGameServices.submitScore("CgkIiqzI3tocEAIQDA", (long)missionScore, "default");
+				Prime31.PlayGameServices.submitScore("CgkIiqzI3tocEAIQDA", missionScore, "default");
 			}
 			else if (slevel == "grind") {
 				lastLeaderboard = "free_grind";
-				Prime31.PlayGameServices.submitScore("CgkIiqzI3tocEAIQDw", (long)missionScore, "default");
+				Prime31.PlayGameServices.submitScore("CgkIiqzI3tocEAIQDw", missionScore, "default");
 			}
 			else if (slevel == "graveyard") {
 				lastLeaderboard = "free_graveyard";
-				Prime31.PlayGameServices.submitScore("CgkIiqzI3tocEAIQDg", (long)missionScore, "default");
+				Prime31.PlayGameServices.submitScore("CgkIiqzI3tocEAIQDg", missionScore, "default");
 			}
 			else if (slevel == "freesanta") {
 				lastLeaderboard = "free_holidays";
-				Prime31.PlayGameServices.submitScore("CgkIiqzI3tocEAIQDQ", (long)missionScore, "default");
+				Prime31.PlayGameServices.submitScore("CgkIiqzI3tocEAIQDQ", missionScore, "default");
 			}
 			else {
 				lastLeaderboard = "1";
-				Prime31.PlayGameServices.submitScore("CgkIiqzI3tocEAIQCw", (long)totalScore, "default");
+				Prime31.PlayGameServices.submitScore("CgkIiqzI3tocEAIQCw", totalScore, "default");
 			}
-			Prime31.PlayGameServices.submitScore("CgkIiqzI3tocEAIQEA", (long)tokens, "default");
+			Prime31.PlayGameServices.submitScore("CgkIiqzI3tocEAIQEA", tokens, "default");
 			AddAchievements();
 		}
 
@@ -951,8 +950,7 @@ public class GameControl : MonoBehaviour {
 			return;
 		}
 		var progress = 0;
-		float value = 0;
-		value = totalStars;
+		float value = totalStars;
 
 		if (platform == "amazon") {
 			gamecenterID = "";
@@ -983,7 +981,7 @@ public class GameControl : MonoBehaviour {
 			}	
 			
 			//earn 90 stars
-			progress = (int)Mathf.Clamp(value/(90f)*100f, 0, 100);
+			progress = (int)Mathf.Clamp(value/90f*100f, 0, 100);
 			if (platform == "ios" || platform == "amazon") {
 				Social.ReportProgress(gamecenterID+"3star30", progress, ProcessScore);
 			}
