@@ -90,8 +90,4 @@ public class BoarderAnimation : UnityEngine.MonoBehaviour
         else if (this.myBoarder.myActionLast != myBoarder.myAction)
             this.GetComponent<UnityEngine.Animation>().CrossFade(myBoarder.myAction, 0.5f);
     }
-
-    public virtual void Main()
-    {
-    }
 }
